@@ -178,7 +178,8 @@ namespace AppServer
 
     /// <summary>
     /// Mono's fault replies carry no RelatesTo header, so the client could not match them to its
-    /// request; this builds the fault with it.
+    /// request, and FaultException's own fault code has an empty name that Mono cannot write; this
+    /// builds the fault with a named code and the header.
     /// </summary>
     public class RelatedFaultBehavior : IServiceBehavior, IErrorHandler
     {
