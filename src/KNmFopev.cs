@@ -21,8 +21,8 @@ namespace KNmFopevBD
     public class KNmFopev : IKNmFopev, IAppServer, IDisposable
     {
         /// <summary>
-        /// Replaced on every Set_Appserver call; the previous channel is not closed there, only the
-        /// current one in Dispose.
+        /// Replaced on every Set_Appserver call, which first closes the previous channel as Dispose
+        /// does.
         /// </summary>
         private IKNmFopevWCF com;
         /// <summary>
@@ -75,6 +75,7 @@ namespace KNmFopevBD
         {
             g_valueA = valueA;
             g_valueB = valueB; 
+            Dispose();
             com = new ServiceWrapper<IKNmFopevWCF>(valueA, valueB).Channel;
         }
 
@@ -109,9 +110,9 @@ namespace KNmFopevBD
 
         #region Automatic COM implementation of IAppServerData interface
         /// <summary>
-        /// Retries once after reconnecting on both CommunicationException and TimeoutException. The
-        /// update is sent a second time, and an exception from the retry is not wrapped as a
-        /// COMException.
+        /// Retries once after reconnecting on CommunicationException; an exception from the retry is
+        /// not wrapped as a COMException. A timed-out update may have been applied, so it is not sent
+        /// again.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors,out int ErrorCount,ref object OwnerData)
         {
@@ -142,14 +143,9 @@ namespace KNmFopevBD
 					return o;
             }
 			// Llamadas después de los 55 min de inactividad.
-            catch (System.TimeoutException)
+            catch (System.TimeoutException ex)
             {
-				InicializaServer();
-				object o = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if(o == null)
-					return DBNull.Value;
-				else
-					return o;
+				throw new COMException(ex.GetType().FullName + Message);
             }
 			// Errores por defecto
             catch (Exception ex)
@@ -620,8 +616,8 @@ namespace KNmFopevBD
         }
 
         /// <summary>
-        /// Reconnects and runs the SQL again once after a communication or timeout failure. The
-        /// statement can therefore run twice, and an exception from the retry is not wrapped.
+        /// Reconnects and runs the SQL again once after a communication failure, and an exception
+        /// from the retry is not wrapped. A timed-out statement may have run, so it is not sent again.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -652,14 +648,9 @@ namespace KNmFopevBD
                 return ret1;
             }
             // Llamadas después de los 55 min de inactividad.
-            catch (System.TimeoutException)
+            catch (System.TimeoutException ex)
             {
-                InicializaServer();
-                Object[] oDATAin1 = (Object[])pDataIN;
-                Object[] oDataOut1;
-                Int32 ret1 = com.EjecutarSQL(oDATAin1, out oDataOut1, out pStError);
-                pDataOUT = oDataOut1;
-                return ret1;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             // Errores por defecto
             catch (Exception exc)

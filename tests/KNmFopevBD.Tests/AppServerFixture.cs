@@ -42,6 +42,14 @@ namespace KNmFopevBD.Tests
             process.StandardOutput.ReadLine();
         }
 
+        /// <summary>
+        /// Stops the stand-in where it is, so that it takes requests but answers none.
+        /// </summary>
+        public void Freeze()
+        {
+            Process.Start("kill", "-STOP " + process.Id).WaitForExit();
+        }
+
         public void Dispose()
         {
             process.Kill();

@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
+using System.ServiceModel;
 using Xunit;
 
 namespace KNmFopevBD.Tests
@@ -39,6 +41,26 @@ namespace KNmFopevBD.Tests
             return (object[])rows;
         }
 
+        /// <summary>
+        /// Freezes the stand-in while the call waits a second for its reply, as a server that has the
+        /// request but answers late: the call must not be sent again. Mono's stand-in stays slow for
+        /// a minute after a freeze, so it is started anew.
+        /// </summary>
+        private void TimesOut(KNmFopev com, Action call)
+        {
+            ((IContextChannel)typeof(KNmFopev).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(com)).OperationTimeout = TimeSpan.FromSeconds(1);
+            server.Freeze();
+            try
+            {
+                Assert.EndsWith("por favor ingrese nuevamente", Assert.Throws<COMException>(call).Message);
+            }
+            finally
+            {
+                server.Dispose();
+                server.Start();
+            }
+        }
+
         [Fact]
         public void ProgramLoginChecksUserAndPassword()
         {
@@ -63,6 +85,8 @@ namespace KNmFopevBD.Tests
             Assert.Equal(2, recsOut);
             Assert.Equal("", parameters);
             Assert.Single((object[])com.AS_GetRecords("Empleados", 1, out recsOut, 0, null, ref parameters, ref ownerData));
+            int errorCount;
+            TimesOut(com, () => com.AS_ApplyUpdates("Salidas", rows, 0, out errorCount, ref ownerData));
         }
 
         [Fact]
@@ -117,8 +141,10 @@ namespace KNmFopevBD.Tests
         {
             object dataOut;
             string error;
-            Assert.Equal(0, Login().EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
+            KNmFopev com = Login();
+            Assert.Equal(0, com.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
             Assert.Equal(new object[] { "SELECT 1" }, dataOut);
+            TimesOut(com, () => com.EjecutarSQL(new object[] { "DELETE FROM Salidas" }, out dataOut, out error));
         }
 
         [Fact]
