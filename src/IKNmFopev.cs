@@ -10,7 +10,7 @@ namespace KNmFopevBD
     [Guid("B49BBAFA-D7B5-40ED-ADDE-E1109D6F57A2")]
     public interface IKNmFopev
     {
-        void Set_Appserver(string valueA,string valueB);
+        void Set_Appserver(string host,string port);
         int ProgramLogin( object p_data_in,out object p_data_out,out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

@@ -32,8 +32,8 @@ namespace KNmFopevBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
 
       /// <summary>
       /// Appended to the exception type name when a dropped or timed-out call is reported without a
@@ -59,7 +59,7 @@ namespace KNmFopevBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // ProgramLogin turns communication and timeout failures into a return of 0, so a
             // failed relogin does not throw here; the retried call that follows is what fails.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
@@ -71,12 +71,12 @@ namespace KNmFopevBD
         /// <summary>
         /// Stores both values so InicializaServer can rebuild the same channel later.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB; 
+            g_host = host;
+            g_port = port; 
             Dispose();
-            com = new ServiceWrapper<IKNmFopevWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IKNmFopevWCF>(host, port).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)

@@ -8,13 +8,13 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         /// <summary>
-        /// valueA is the server's host name and valueB its port; the service is reached at
-        /// net.tcp://valueA:valueB/ followed by the contract name without its leading I.
+        /// The service is reached at net.tcp://host:port/ followed by the contract name without its
+        /// leading I.
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name.Substring(1)));
+                new EndpointAddress("net.tcp://" + host + ":" + port + "/" + typeof(T).Name.Substring(1)));
             Channel = factory.CreateChannel();
         }
 
