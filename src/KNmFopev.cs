@@ -64,7 +64,7 @@ namespace KNmFopevBD
             // failed relogin does not throw here; the retried call that follows is what fails.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
-                throw (new System.Runtime.InteropServices.COMException(g_Txterror));   
+                throw new COMException(g_Txterror);
             }
         }
 
@@ -390,10 +390,9 @@ namespace KNmFopevBD
                 g_data_in = p_data_in;
                 // A non-array input makes the cast throw, and the final catch reports it as a
                 // COMException.
-                Object[] p_data_in1 = (Object[])p_data_in;
                 Object[] p_data_out1; 
 
-                Int32 ret = com.ProgramLogin(p_data_in1, out p_data_out1, out p_txtError);
+                Int32 ret = com.ProgramLogin((Object[])p_data_in, out p_data_out1, out p_txtError);
                 p_data_out = p_data_out1;
 
                 return ret;
@@ -529,9 +528,8 @@ namespace KNmFopevBD
         {
             try
             {
-                Object[] pArrPrograma1 = (Object[])pArrPrograma;
                 Object[] pDataOUT1;
-                com.BuscarPathProgramaArreglo(pArrPrograma1, pStParams, pStTipUsua, pStCodUsua, out pDataOUT1);
+                com.BuscarPathProgramaArreglo((Object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUT1);
                 pDataOUT = pDataOUT1;
             }
             // Error interno del servidor
@@ -560,9 +558,7 @@ namespace KNmFopevBD
         {
             try
             {
-                Object[] pDataIN1 = (Object[])pDataIN;
-                Int32 ret = com.GenerarRMT(pDataIN1);
-                return ret;
+                return com.GenerarRMT((Object[])pDataIN);
             }
             // Error interno del servidor
             catch (System.ServiceModel.FaultException ex)
@@ -590,8 +586,7 @@ namespace KNmFopevBD
         {
             try
             {
-                Object[] pDataIN1 = (Object[])pDataIN;
-                com.AsignaEmpresa(pDataIN1);
+                com.AsignaEmpresa((Object[])pDataIN);
             }
             // Error interno del servidor
             catch (System.ServiceModel.FaultException ex)
@@ -621,13 +616,11 @@ namespace KNmFopevBD
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
-            Object[] oDATAin;
             Object[] oDataOut;
             Int32 ret;
             try
             {
-                oDATAin = (Object[])pDataIN;
-                ret = com.EjecutarSQL(oDATAin, out oDataOut, out pStError);
+                ret = com.EjecutarSQL((Object[])pDataIN, out oDataOut, out pStError);
                 pDataOUT = oDataOut;
                 return ret;
             }
@@ -639,13 +632,9 @@ namespace KNmFopevBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                // The cast is repeated because oDATAin is not definitely assigned inside the catch
-                // block.
-                Object[] oDATAin1 = (Object[])pDataIN;
-                Object[] oDataOut1;
-                Int32 ret1 = com.EjecutarSQL(oDATAin1, out oDataOut1, out pStError);
-                pDataOUT = oDataOut1;
-                return ret1;
+                ret = com.EjecutarSQL((Object[])pDataIN, out oDataOut, out pStError);
+                pDataOUT = oDataOut;
+                return ret;
             }
             // Llamadas después de los 55 min de inactividad.
             catch (System.TimeoutException ex)
