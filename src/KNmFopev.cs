@@ -108,7 +108,7 @@ namespace KNmFopevBD
         #endregion
 
 
-        #region Automatic COM implementation of IAppServerData interface
+        #region Automatic COM implementation of IAppServer interface
         /// <summary>
         /// Retries once after reconnecting on CommunicationException; an exception from the retry is
         /// not wrapped as a COMException. A timed-out update may have been applied, so it is not sent

@@ -35,10 +35,10 @@ namespace KNmFopevBD.Tests
         {
             int errorCount;
             object ownerData = null;
-            object rows = new object[] { new object[] { 1, "Ana" }, new object[] { 2, "Luis" } };
+            object[] rows = new object[] { new object[] { 1, "Ana" }, new object[] { 2, "Luis" } };
             Assert.Equal(DBNull.Value, com.AS_ApplyUpdates(provider, rows, 0, out errorCount, ref ownerData));
             Assert.Equal(0, errorCount);
-            return (object[])rows;
+            return rows;
         }
 
         /// <summary>
